@@ -30,8 +30,15 @@ namespace Welririx.Billing.Example
 			Console.WriteLine("Area " + objCancelReBill.AccountArea.Code + ", class " + objCancelReBill.AccountClass.Code + ", group " + objCancelReBill.AccountGroup.Code +
 				", subgroup " + objCancelReBill.AccountSubGroup.Code + ", cycle " + objCancelReBill.BillingCycle.Code);
 
+			// The user types a bill type and an account class, presses their lookups and OK.
+			applet.VContext.Values["ebBillType"] = p_Args[1];
+			Print(applet, "Bill type lookup", applet.OnClickBillTypePopup() + ((LookupApplet)applet.Child).OnClickOK());
+			applet.VContext.SourceID = "ebAccountClass";
+			applet.VContext.Values["ebAccountClass"] = p_Args[2];
+			Print(applet, "Account class lookup", applet.OnClickAccountClassPopup() + ((LookupApplet)applet.Child).OnClickOK());
+			Console.WriteLine("Bill type " + objCancelReBill.BillType.BillType + " (key " + objCancelReBill.BillType.BillTypeKey + "), account class " + objCancelReBill.AccountClass.Code);
+
 			// What the page's binding puts into the component.
-			objCancelReBill.BillType.BillType     = p_Args[1];
 			objCancelReBill.BillingPeriodStartDate = DateTime.Parse(p_Args[3], CultureInfo.InvariantCulture);
 			objCancelReBill.BillingPeriodStopDate  = DateTime.Parse(p_Args[4], CultureInfo.InvariantCulture);
 

@@ -315,11 +315,13 @@ namespace Welririx.Billing
         /// Event delegate method that responds to completion of the
         /// Account class popup applet invoked by 
         /// OnClickAccountClassPopup().
+        /// <param name="p_AccountClass"></param> Arguments of the popup; the first is its GridState.
         /// <returns></returns>
-        public Result OnAccoutClassPopupClose( object oGridState )
+        public Result OnAccoutClassPopupClose( params object [] p_AccountClass )
         {
             // Return result
             Result result = Result.Success;
+            object oGridState = p_AccountClass != null && p_AccountClass.Length > 0 ? p_AccountClass[0] : null;
 
             // Check arguments.
             if ( oGridState != null  &&

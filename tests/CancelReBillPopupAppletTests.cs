@@ -78,6 +78,42 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
+		public void BillTypeLookupSetsCodeAndKey()
+		{
+			CancelReBillPopupApplet applet = Open();
+			applet.VContext.Values["ebBillType"] = "REB";
+			Assert.True(applet.OnClickBillTypePopup().IsSuccess);
+			Assert.True(((LookupApplet)applet.Child).OnClickOK().IsSuccess);
+			ICancelReBill objCancelReBill = (ICancelReBill)applet.CompList.GetByID("CancelReBill");
+			Assert.Equal("REB 3", objCancelReBill.BillType.BillType + " " + objCancelReBill.BillType.BillTypeKey);
+			Assert.Equal("SetFocus ebBillingFromDate", LastCommand(applet));
+		}
+
+		[Fact]
+		public void BillTypeLookupWithoutPostedValueFailsButOpens()
+		{
+			CancelReBillPopupApplet applet = Open();
+			Welririx.Core.Result result = applet.OnClickBillTypePopup();
+			Assert.Contains("Control ebBillType value is null", result.ToString());
+			Assert.NotNull(applet.Child.Page);
+		}
+
+		[Fact]
+		public void AccountClassLookupRepricesTheEstimate()
+		{
+			CancelReBillPopupApplet applet = Open();
+			applet.VContext.SourceID = "ebAccountClass";
+			applet.VContext.Values["ebAccountClass"] = "COM";
+			Assert.True(applet.OnClickAccountClassPopup().IsSuccess);
+			Assert.True(((LookupApplet)applet.Child).OnClickOK().IsSuccess);
+			ICancelReBill objCancelReBill = Component(applet);
+			Assert.Equal("COM", objCancelReBill.AccountClass.Code);
+			applet.OnClickCalculateAdjustment();
+			// (500 + 420) x 0.15 - (50 + 42)
+			Assert.Equal(46.00m, objCancelReBill.AdjustmentAmount);
+		}
+
+		[Fact]
 		public void GenerateCancelsAndReBills()
 		{
 			string sBefore = File.ReadAllText(BillingData.FilePath);
