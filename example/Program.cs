@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Welririx.Billing;
 using Welririx.Core;
 using Welririx.UI.Web;
 

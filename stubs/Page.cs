@@ -13,12 +13,12 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>
 		/// The queued client commands.
 		/// </summary>
-		public readonly List<object> Commands = new List<object>();
+		public readonly List<ClientCommand> Commands = new List<ClientCommand>();
 
 		/// <summary>
 		/// Queues a client command.
 		/// </summary>
-		public Result AddCommand(object p_Command)
+		public Result AddCommand(ClientCommand p_Command)
 		{
 			Commands.Add(p_Command);
 			return Result.Success;
@@ -33,18 +33,18 @@ namespace Welririx.UI.Web.Controls
 	}
 
 	/// <summary>
-	/// Sets the focus on a control.
+	/// A client command, printed readably.
 	/// </summary>
-	public class CmdSetFocus
+	public abstract class ClientCommand
 	{
-		readonly string m_ControlID;
+		readonly string m_Text;
 
 		/// <summary>
-		/// Focus on p_ControlID.
+		/// A command that reads as p_Text.
 		/// </summary>
-		public CmdSetFocus(string p_ControlID)
+		protected ClientCommand(string p_Text)
 		{
-			m_ControlID = p_ControlID;
+			m_Text = p_Text;
 		}
 
 		/// <summary>
@@ -52,59 +52,46 @@ namespace Welririx.UI.Web.Controls
 		/// </summary>
 		public override string ToString()
 		{
-			return "SetFocus " + m_ControlID;
+			return m_Text;
+		}
+	}
+
+	/// <summary>
+	/// Sets the focus on a control.
+	/// </summary>
+	public class CmdSetFocus : ClientCommand
+	{
+		/// <summary>
+		/// Focus on p_ControlID.
+		/// </summary>
+		public CmdSetFocus(string p_ControlID) : base("SetFocus " + p_ControlID)
+		{
 		}
 	}
 
 	/// <summary>
 	/// Disables or enables a button.
 	/// </summary>
-	public class CmdSetInternalButtonDisabled
+	public class CmdSetInternalButtonDisabled : ClientCommand
 	{
-		readonly string m_ButtonName;
-		readonly bool m_Disabled;
-
 		/// <summary>
 		/// Disables p_ButtonName when p_Disabled.
 		/// </summary>
-		public CmdSetInternalButtonDisabled(string p_ButtonName, bool p_Disabled)
+		public CmdSetInternalButtonDisabled(string p_ButtonName, bool p_Disabled) : base("SetButtonDisabled " + p_ButtonName + " " + p_Disabled)
 		{
-			m_ButtonName = p_ButtonName;
-			m_Disabled = p_Disabled;
-		}
-
-		/// <summary>
-		/// The command, readable.
-		/// </summary>
-		public override string ToString()
-		{
-			return "SetButtonDisabled " + m_ButtonName + " " + m_Disabled;
 		}
 	}
 
 	/// <summary>
 	/// Opens a message box.
 	/// </summary>
-	public class CmdOpenMessageBox
+	public class CmdOpenMessageBox : ClientCommand
 	{
-		readonly string m_Title;
-		readonly string m_Message;
-
 		/// <summary>
 		/// A message box with a title.
 		/// </summary>
-		public CmdOpenMessageBox(string p_Title, string p_Message)
+		public CmdOpenMessageBox(string p_Title, string p_Message) : base("MessageBox [" + p_Title + "] " + p_Message)
 		{
-			m_Title = p_Title;
-			m_Message = p_Message;
-		}
-
-		/// <summary>
-		/// The command, readable.
-		/// </summary>
-		public override string ToString()
-		{
-			return "MessageBox [" + m_Title + "] " + m_Message;
 		}
 	}
 

@@ -7,7 +7,7 @@ namespace Welririx.Core
 	/// <summary>
 	/// Severity of a result item; NoDataFound marks a load that found no row.
 	/// </summary>
-	public enum ResultSeverity { Information, NoDataFound, Error }
+	public enum ResultSeverity { NoDataFound, Error }
 
 	/// <summary>
 	/// Result of an operation: a list of (source, code, severity, message).

@@ -1,19 +1,16 @@
 using System;
 using System.IO;
 using System.Linq;
-using Welririx.Billing;
 using Xunit;
 
 namespace Welririx.Billing.Tests
 {
 	public class CancelReBillPopupAppletTests
 	{
-		const string m_Validate = "Enter a bill type that can re-bill and both billing period dates.";
-
-		static CancelReBillPopupApplet Open(int p_AccountKey = 1001)
+		static CancelReBillPopupApplet Open()
 		{
 			CancelReBillPopupApplet applet = new CancelReBillPopupApplet();
-			Assert.True(applet.InitView(p_AccountKey).IsSuccess);
+			Assert.True(applet.InitView(1001).IsSuccess);
 			return applet;
 		}
 
@@ -74,7 +71,7 @@ namespace Welririx.Billing.Tests
 				objCancelReBill.BillingPeriodStopDate = Welririx.Core.NullDefault.DateTimeDefault;
 			}
 			Assert.True(applet.OnClickCalculateAdjustment().IsSuccess);
-			Assert.Equal("MessageBox [Cancel/ReBill] " + m_Validate, LastCommand(applet));
+			Assert.Equal("MessageBox [Cancel/ReBill] Enter a bill type that can re-bill and both billing period dates.", LastCommand(applet));
 		}
 
 		[Fact]
