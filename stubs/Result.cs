@@ -71,7 +71,7 @@ namespace Welririx.Core
 		/// </summary>
 		public override string ToString()
 		{
-			return IsSuccess && m_Items.Count == 0 ? "Success" : string.Join(Environment.NewLine, m_Items.ConvertAll(i => i.Severity + ": " + i.Message));
+			return m_Items.Count == 0 ? "Success" : string.Join(Environment.NewLine, m_Items.ConvertAll(i => i.Severity + ": " + i.Message));
 		}
 	}
 
