@@ -268,9 +268,8 @@ namespace Welririx.Billing
             {
                 GridState gstate = p_BillType[0] as GridState;
 
-                // The cast above gives null when the first argument isn't a GridState, and it is
-                // dereferenced here without a check.
-                if (gstate.SelectedRows.Count > 0 )
+                // The cast above gives null when the first argument isn't a GridState.
+                if (gstate != null && gstate.SelectedRows.Count > 0 )
                 {
                     // Only the first selected row is used, with cell 0 as the bill type code and
                     // cell 2 as its key.
@@ -403,6 +402,10 @@ namespace Welririx.Billing
                 {
                     isValidCalc = false;
                 }
+            }
+            else
+            {
+                isValidCalc = false;
             }
             if ( result.IsSuccess )
             {

@@ -87,6 +87,14 @@ namespace Welririx.Billing.Tests
 		}
 
 		[Fact]
+		public void BillTypeLookupClosedWithoutGridStateChangesNothing()
+		{
+			CancelReBillPopupApplet applet = Open();
+			Assert.True(applet.OnBillTypePopupClose(new object[] { null }).IsSuccess);
+			Assert.Equal("", ((ICancelReBill)applet.CompList.GetByID("CancelReBill")).BillType.BillType);
+		}
+
+		[Fact]
 		public void BillTypeLookupWithoutPostedValueFailsButOpens()
 		{
 			CancelReBillPopupApplet applet = Open();
