@@ -304,7 +304,7 @@ namespace Welririx.Billing
             strAccountClass = (string) GetControlValue ( base.VContext.SourceID );
 
             result = result + CallChildApplet("Welririx.Billing.LookupAccountClassApplet",
-                new EventDelegate(OnAccoutClassPopupClose), 
+                new EventDelegate(OnAccountClassPopupClose), 
                 strAccountClass);
 
             return result;
@@ -316,7 +316,7 @@ namespace Welririx.Billing
         /// OnClickAccountClassPopup().
         /// <param name="p_AccountClass"></param> Arguments of the popup; the first is its GridState.
         /// <returns></returns>
-        public Result OnAccoutClassPopupClose( params object [] p_AccountClass )
+        public Result OnAccountClassPopupClose( params object [] p_AccountClass )
         {
             // Return result
             Result result = Result.Success;
