@@ -430,8 +430,7 @@ namespace Welririx.Billing
             }
             else
             {
-                string msg = LoadLocalString("ValidateCancelRebill");
-                result = result + OpenMessageBox( msg );
+                result = result + OpenMessageBox( LoadLocalString("ValidateCancelRebill") );
             }
 
             // return result
@@ -603,8 +602,7 @@ namespace Welririx.Billing
             if (result.IsSuccess)
             {//yes
                 // The title is fixed; only the body is taken from localized strings.
-                string _sMessage = "Account Message";
-                result += VisualApplet.OpenMessageBox(_sMessage, sMessageString, Page);    
+                result += VisualApplet.OpenMessageBox("Account Message", sMessageString, Page);    
             }
             else
             {//no
